@@ -9,8 +9,7 @@ namespace evurl
     internal class Program
     {
         /// <summary>
-        /// Requires at least two arguments, or args[1] throws. evurl1.exe is resolved against the
-        /// current working directory, not this program's folder.
+        /// Requires at least two arguments, or args[1] throws.
         /// </summary>
         static async System.Threading.Tasks.Task Main(string[] args)
         {
@@ -18,7 +17,7 @@ namespace evurl
             string taskName = "evu";
 
             // 실행할 EXE
-            string exePath = Path.GetFullPath("evurl1.exe");
+            string exePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "evurl1.exe");
 
             // 전달 인수
             string arguments = args[0] + " " + args[1] + " 0 100";
