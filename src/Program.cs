@@ -20,7 +20,7 @@ namespace evurl
             string exePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "evurl1.exe");
 
             // 전달 인수
-            string arguments = args[0] + " " + args[1] + " 0 100";
+            string arguments = "\"" + args[0] + "\" \"" + args[1] + "\" 0 100";
 
             // 현재 사용자 정보
             string currentUser = Environment.UserDomainName + "\\" + Environment.UserName;

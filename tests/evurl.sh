@@ -14,7 +14,7 @@ out=$(run)
 ok "registration line" has "$out" "✅ 작업 스케줄러 등록 완료"
 ok "no deletion line on the first run" lacks "$out" "🗑"
 ok "task runs evurl1.exe in the program's folder" has "$(cat Tasks/evu)" "Path=$top/src/bin/Debug/net10.0/evurl1.exe"
-ok "task passes the two arguments and 0 100" has "$(cat Tasks/evu)" "Arguments=one two 0 100"
+ok "task passes the two arguments and 0 100" has "$(cat Tasks/evu)" 'Arguments="one" "two" 0 100'
 ok "evurl1 ran with them" has "$(cat Tasks/evu.log)" "evurl1.exe one two 0 100"
 ok "evurl waited until evurl1 ended" lacks "$(cat /proc/[0-9]*/comm 2>/dev/null)" evurl1
 
