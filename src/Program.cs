@@ -79,6 +79,7 @@ namespace evurl
                         {
                             find = true;
                         }
+                        pr.Dispose();
                     }
 
                     if (find == false)
