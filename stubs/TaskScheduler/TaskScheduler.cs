@@ -53,7 +53,7 @@ namespace Microsoft.Win32.TaskScheduler
         public Registration RegistrationInfo { get; } = new Registration();
         public Principal Principal { get; } = new Principal();
         public List<ExecAction> Actions { get; } = new List<ExecAction>();
-        public Conditions Settings { get; } = new Conditions();
+        public TaskSettings Settings { get; } = new TaskSettings();
     }
 
     public class Registration
@@ -68,7 +68,7 @@ namespace Microsoft.Win32.TaskScheduler
         public TaskRunLevel RunLevel { get; set; }
     }
 
-    public class Conditions
+    public class TaskSettings
     {
         public bool DisallowStartIfOnBatteries { get; set; }
         public bool StopIfGoingOnBatteries { get; set; }
